@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class timedDisabler : MonoBehaviour
+{
+    public float delay;
+
+    private void OnEnable()
+    {
+        // The object deactivates delay seconds after every enable, so it works for pooled effects
+        // reused many times.
+        Invoke("disable", delay);
+    }
+    void disable()
+    {
+        gameObject.SetActive(false);
+    }
+}
