@@ -141,8 +141,7 @@ public class Inap : MonoBehaviour
 	void OnDidFinishTransaction (BillingTransaction _transaction)
 	{
 		if(_transaction!=null){
-			// Only verified PURCHASED or RESTORED transactions unlock anything. The premium pack
-			// at index 1 has no branch here.
+			// Only verified PURCHASED or RESTORED transactions unlock anything.
 			if(_transaction.VerificationState == eBillingTransactionVerificationState.SUCCESS){
 				if((_transaction.TransactionState == eBillingTransactionState.PURCHASED)||(_transaction.TransactionState == eBillingTransactionState.RESTORED)){
 					if (_transaction.ProductIdentifier == m_products[0].ProductIdentifier) {	
@@ -162,6 +161,9 @@ public class Inap : MonoBehaviour
 						advert.instance.removeBanners();
 						ES2.Save("purchased","noadsPrem");
 						Custom_Tenjin.instance.CompletePurchase(_transaction.ProductIdentifier,currencyCode[2],price[2]);
+					} else if(_transaction.ProductIdentifier == m_products[1].ProductIdentifier) {
+						ES2.Save("purchased","premiumPack");
+						Custom_Tenjin.instance.CompletePurchase(_transaction.ProductIdentifier,currencyCode[1],price[1]);
 					}
 				}
 			} 
