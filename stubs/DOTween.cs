@@ -13,10 +13,10 @@ namespace DG.Tweening
     {
         readonly float duration;
         readonly Func<Action<float>> begin;
-        readonly int createdFrame = PlayerLoop.frame;
         Action<float> apply;
         Action onComplete;
-        float delay, elapsed;
+        float delay;
+        double elapsed;
         Ease ease = Ease.OutQuad;
 
         internal Tweener(float duration, Func<Action<float>> begin)
@@ -30,12 +30,12 @@ namespace DG.Tweening
         public Tweener SetDelay(float seconds) { delay = seconds; return this; }
         public Tweener SetEase(Ease value) { ease = value; return this; }
 
-        /// <summary>Returns true once the tween has ended; a tween made this frame starts on the next.</summary>
+        /// <summary>Returns true once the tween has ended; it first moves at the next tick of the player loop.</summary>
         internal bool Tick(float deltaTime)
         {
-            if (createdFrame == PlayerLoop.frame || (elapsed += deltaTime) < delay) return false;
+            if ((elapsed += deltaTime) < delay) return false;
             apply ??= begin();
-            float p = duration <= 0 ? 1 : Math.Min(1, (elapsed - delay) / duration);
+            float p = duration <= 0 ? 1 : (float)Math.Min(1, (elapsed - delay) / duration);
             apply(ease == Ease.Linear ? p : p * (2 - p));
             if (p < 1) return false;
             onComplete?.Invoke();
