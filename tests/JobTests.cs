@@ -124,8 +124,8 @@ public class JobTests : SceneTest
         Assert.Equal(2, a.health);
         Assert.False(marks.GetChild(0).gameObject.activeSelf);
         Assert.True(marks.GetChild(1).gameObject.activeSelf);
-        Scene.Wait(2.1f);
-        Assert.False(a.gameObject.activeSelf || b.gameObject.activeSelf);
+        Until(() => !a.gameObject.activeSelf, 2.1f);
+        Assert.False(b.gameObject.activeSelf);
         Assert.Equal(20, scene.manager.score);
         Assert.Equal(2, Progress());
         Assert.Equal(2, Alive("explosion"));
