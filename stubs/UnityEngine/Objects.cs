@@ -16,9 +16,6 @@ namespace UnityEngine
         public static void Destroy(Object obj) { if (obj is GameObject go) PlayerLoop.destroyed.Add(go); }
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static Object FindObjectOfType(System.Type type) =>
-            PlayerLoop.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).FirstOrDefault(type.IsInstanceOfType);
-
         public static T[] FindObjectsOfType<T>() where T : Component =>
             PlayerLoop.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).ToArray();
 
