@@ -54,20 +54,25 @@ public class Scene
         return button;
     }
 
-    T Prefab<T>(string name, string tag, float radius, bool trigger = true) where T : Collider, new()
+    // A prefab: inactive, apart from the scene.
+    GameObject Prefab(string name, string tag = "Untagged")
     {
         var go = Node(name, null, tag);
         roots.Remove(go);
-        var collider = go.AddComponent<T>();
+        return go;
+    }
+
+    T Prefab<T>(string name, string tag, float radius) where T : Collider, new()
+    {
+        var collider = Prefab(name, tag).AddComponent<T>();
         collider.radius = radius;
-        collider.isTrigger = trigger;
+        collider.isTrigger = true;
         return collider;
     }
 
     Transform Effect(string name, float delay)
     {
-        var fx = Node(name);
-        roots.Remove(fx);
+        var fx = Prefab(name);
         fx.AddComponent<timedDisabler>().delay = delay;
         return fx.transform;
     }
@@ -85,12 +90,11 @@ public class Scene
         return trails;
     }
 
-    GameObject Damage(GameObject vehicle)
+    void Damage(GameObject vehicle)
     {
         var damage = Node("damage", vehicle);
         Off(Node("smoke", damage));
         Off(Node("fire", damage));
-        return damage;
     }
 
     Transform Cop(string name, enemy.type type, int health, int score, Transform explosion, Transform hit)
@@ -131,7 +135,7 @@ public class Scene
         for (int i = 0; i < 4; i++)
         {
             var source = musicObject.AddComponent<AudioSource>();
-            source.clip = i == 0 ? null : tracks[i];
+            source.clip = tracks[i];
             source.volume = volumes[i];
         }
         music = musicObject.AddComponent<bgmusic>();
@@ -163,8 +167,7 @@ public class Scene
         tankScript.hitFx = hit;
         tankScript.missile = missile.transform;
 
-        var heliObject = Node("helicopter");
-        roots.Remove(heliObject);
+        var heliObject = Prefab("helicopter");
         heliObject.AddComponent<Rigidbody>();
         heliObject.AddComponent<AudioSource>().clip = new AudioClip("rotor");
         var heli = heliObject.AddComponent<helicopter>();
