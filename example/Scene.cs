@@ -252,6 +252,7 @@ public class Scene
         // The interface.
         var canvas = Node("canvas");
         menu = canvas.AddComponent<menu>();
+        canvas.AddComponent<ipadCustomSize>();
         menu.gameManagerScript = manager;
         menu.basicJoystickScript = joystick;
         menu.btnSfx = Clips("clickOn", "clickOff", "click");

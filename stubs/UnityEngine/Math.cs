@@ -127,7 +127,6 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color black => new Color(0, 0, 0);
         public static Color white => new Color(1, 1, 1);
-        public override string ToString() => $"({r:0.##}, {g:0.##}, {b:0.##}, {a:0.##})";
     }
 
     public static class Mathf
