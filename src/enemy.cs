@@ -128,8 +128,7 @@ public class enemy : MonoBehaviour
             // giveDamage may despawn this car, and a disabled object cannot start coroutines.
             if (gameObject.activeSelf)
             {
-                // The coroutine ignores its argument and always waits 1 s.
-                StartCoroutine("resetCollision", 1.0f);
+                StartCoroutine(resetCollision());
             }
         }
     }
@@ -146,7 +145,7 @@ public class enemy : MonoBehaviour
                 // active.
                 if (!isColliding && gameObject.activeSelf)
                 {
-                    StartCoroutine("resetCollision", 1.0f);
+                    StartCoroutine(resetCollision());
                 }
                 isColliding = true;//it bugged me in so many ways before i left it like this for ever
             }
@@ -156,7 +155,7 @@ public class enemy : MonoBehaviour
 
                 if (!isColliding && gameObject.activeSelf)
                 {
-                    StartCoroutine("resetCollision", 1.0f);
+                    StartCoroutine(resetCollision());
                 }
                 isColliding = true;//it bugged me in so many ways before i left it like this for ever
             }

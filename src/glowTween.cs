@@ -7,10 +7,11 @@ public class glowTween : MonoBehaviour {
 	public Transform childGlow;
 	public float offset;
 	public float speed, minDelay, maxDelay;
-	bool canAnimate;
+	bool canAnimate, sweeping;
 
 	void OnEnable(){
-		StartCoroutine (animate ());
+		if (!sweeping)
+			StartCoroutine (animate ());
 		canAnimate = true;
 	}
 	void OnDisable(){
@@ -23,8 +24,10 @@ public class glowTween : MonoBehaviour {
 		// a random pause.
 		childGlow.DOLocalMoveX (-offset, 0);
 		yield return new WaitForSeconds (Random.Range (minDelay, maxDelay));
+		sweeping = true;
 		childGlow.DOLocalMoveX (offset, speed).SetEase (Ease.Linear).OnComplete(()=>
 		{
+			sweeping = false;
 			// The tween outlives disabling, so this flag stops it restarting the loop.
 			if(false == canAnimate)
 				return;

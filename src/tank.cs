@@ -105,7 +105,7 @@ public class tank : MonoBehaviour
             // inactive object.
             if (gameObject.activeSelf)
             {
-                StartCoroutine("resetCollision", 1f);
+                StartCoroutine(resetCollision());
             }
         }
     }
@@ -118,7 +118,7 @@ public class tank : MonoBehaviour
                 giveDamage();
                 if (!isColliding && gameObject.activeSelf)
                 {
-                    StartCoroutine("resetCollision", 1f);
+                    StartCoroutine(resetCollision());
                 }
                 isColliding = true;
             }
@@ -127,7 +127,7 @@ public class tank : MonoBehaviour
                 other.GetComponent<playerMovement>().giveDamage();
                 if (!isColliding && gameObject.activeSelf)
                 {
-                    StartCoroutine("resetCollision", 1f);
+                    StartCoroutine(resetCollision());
                 }
                 isColliding = true;
             }

@@ -8,6 +8,7 @@ public class timedDisabler : MonoBehaviour
     {
         // The object deactivates delay seconds after every enable, so it works for pooled effects
         // reused many times.
+        CancelInvoke("disable");
         Invoke("disable", delay);
     }
     void disable()

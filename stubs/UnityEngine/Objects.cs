@@ -182,13 +182,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        /// <summary>A coroutine method without parameters is started without the argument.</summary>
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var method = PlayerLoop.Method(GetType(), methodName);
-            return StartCoroutine((IEnumerator)method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value }));
-        }
-
         public void StopAllCoroutines() => PlayerLoop.coroutines.RemoveAll(c => c.owner == this);
 
         public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
