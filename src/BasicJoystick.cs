@@ -36,7 +36,7 @@ public class BasicJoystick : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		#region Status control
-		touchCount=(int)(Input.GetMouseButton(0) ? 1 : 0);
+		touchCount=Input.GetMouseButton(0) ? 1 : 0;
 		if (Input.GetMouseButton(0))
 		{
 			// On the first held frame the anchor jumps to the pointer, so a new press never steers

@@ -105,7 +105,7 @@ public class spawner : MonoBehaviour
         Vector3 pos = spawnPoints.GetChild(randomSpawnPoint).position;
         // Spawn points are flattened to ground level so height offsets on the markers are ignored.
         pos.y = 0;
-        Transform spawnedCop = PoolBoss.SpawnInPool(copPrefab[id], pos, Quaternion.identity);
+        PoolBoss.SpawnInPool(copPrefab[id], pos, Quaternion.identity);
     }
     public void spawnCoin() 
     {

@@ -185,7 +185,7 @@ public class tank : MonoBehaviour
         // At most one missile clone exists at a time; later calls do nothing while it is spawned.
         if (PoolBoss.PoolItemInfoByName(missile.name).SpawnedClones.Count < 1)
         {
-            Transform spawnedMissile = PoolBoss.SpawnInPool(missile, missileSpawnLoc.position, Quaternion.identity);
+            PoolBoss.SpawnInPool(missile, missileSpawnLoc.position, Quaternion.identity);
         }
     }
     IEnumerator resetCollision()

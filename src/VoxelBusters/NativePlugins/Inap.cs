@@ -121,7 +121,7 @@ public class Inap : MonoBehaviour
 		{
 			foreach (BillingProduct _product in _regProductsList)
 			{
-				price.Add((double)_product.Price);
+				price.Add(_product.Price);
 				currencyCode.Add( _product.CurrencyCode);
 			} 
 		}
