@@ -88,17 +88,17 @@ public class enemy : MonoBehaviour
     void FixedUpdate()
     {
         // difference between where we are and where the player is
-        Vector3 dirFromAtoB = (target.position - rb.position);
-        dirFromAtoB.Normalize();
+        Vector3 direction = (target.position - rb.position);
+        direction.Normalize();
 
         // the y of the cross product tells which way to turn towards the player
-        float dotProd = Vector3.Cross(dirFromAtoB, transform.forward).y;
+        float bearing = Vector3.Cross(direction, transform.forward).y;
 
         // Zeroing velocity leaves movement to Translate in Update; the physics body only turns.
         rb.velocity = Vector3.zero;
         // Cross.y sign gives turn direction; turning is faster when the player is more to the
         // side.
-        rb.angularVelocity = new Vector3(0, -dotProd * rotateSpeed, 0);
+        rb.angularVelocity = new Vector3(0, -bearing * rotateSpeed, 0);
         
     }
 

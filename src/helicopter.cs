@@ -40,11 +40,11 @@ public class helicopter : MonoBehaviour {
 	}
 
 	void FixedUpdate () {
-		Vector3 fixVelocity = target.position - rb.position;
-		fixVelocity.Normalize ();
+		Vector3 direction = target.position - rb.position;
+		direction.Normalize ();
 		// The y of the cross product is positive when the target is left of forward; negating it
 		// turns toward the target.
-		float angleToTarget = Vector3.Cross (fixVelocity, transform.forward).y;
+		float angleToTarget = Vector3.Cross (direction, transform.forward).y;
 		// Velocity is zeroed so movement comes only from Translate in Update.
 		rb.velocity = Vector3.zero;
 		rb.angularVelocity = new Vector3 (0, -angleToTarget * rotateSpeed, 0);

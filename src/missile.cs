@@ -44,9 +44,9 @@ public class missile : MonoBehaviour {
 	}
 
 	void FixedUpdate () {
-		Vector3 fixVelocity = target.position - rb.position;
-		fixVelocity.Normalize ();
-		float angleToTarget = Vector3.Cross (fixVelocity, transform.forward).y;
+		Vector3 direction = target.position - rb.position;
+		direction.Normalize ();
+		float angleToTarget = Vector3.Cross (direction, transform.forward).y;
 		rb.velocity = Vector3.zero;
 		rb.angularVelocity = new Vector3 (0, -angleToTarget * rotateSpeed, 0);
 	}
