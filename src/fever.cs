@@ -49,9 +49,9 @@ public class fever : MonoBehaviour
         }
     }
 
-    public void toggleFever(bool param)
+    public void toggleFever(bool on)
     {
-        isFever = param;
+        isFever = on;
         if(isFever)
         {
             // toggleFever(true) runs every frame while the meter is full, so this bloom check

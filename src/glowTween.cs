@@ -29,7 +29,7 @@ public class glowTween : MonoBehaviour {
 		{
 			sweeping = false;
 			// The tween outlives disabling, so this flag stops it restarting the loop.
-			if(false == canAnimate)
+			if(!canAnimate)
 				return;
 			StartCoroutine(animate());
 		});

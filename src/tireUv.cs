@@ -4,17 +4,17 @@ public class tireUv : MonoBehaviour
 {
     public float speed;
     TrailRenderer tr;
-    Vector2 OFF;
+    Vector2 offset;
     void Start()
     {
         tr = GetComponent<TrailRenderer>();
         // Reading tr.material makes a per-renderer material copy, so the offset scrolls only this
         // trail; offset x grows without bound at speed units per second.
-        OFF = tr.material.mainTextureOffset;
+        offset = tr.material.mainTextureOffset;
     }
     void Update()
     {
-        OFF.x += speed * Time.deltaTime;
-        tr.material.mainTextureOffset = OFF;
+        offset.x += speed * Time.deltaTime;
+        tr.material.mainTextureOffset = offset;
     }
 }

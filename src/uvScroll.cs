@@ -4,17 +4,17 @@ public class uvScroll : MonoBehaviour
 {
     public float speed;
     public MeshRenderer mr;
-    Vector2 OFF;
+    Vector2 offset;
     void Start()
     {
-        OFF = mr.material.mainTextureOffset;
+        offset = mr.material.mainTextureOffset;
     }
     void Update()
     {
         // The scroll follows the object's facing: world forward x and z drive texture u and v, so
         // a rotated mesh scrolls in the matching direction.
-        OFF.x += transform.forward.x * speed * Time.deltaTime;
-        OFF.y += transform.forward.z * speed * Time.deltaTime;
-        mr.material.mainTextureOffset = OFF;
+        offset.x += transform.forward.x * speed * Time.deltaTime;
+        offset.y += transform.forward.z * speed * Time.deltaTime;
+        mr.material.mainTextureOffset = offset;
     }
 }
